@@ -15,6 +15,14 @@ public class XUser
 		foreach (XGameConfigs.Car car in XGameConfigs.instance.cars){
 			cars.Add(new CarData(car));
 		}
+		List<XGameConfigs.Difficulty> difficulties = XGameConfigs.instance.difficulties;
+		matchRecords = new int[difficulties.Count][];
+		for (int d = 0; d < difficulties.Count; d++) {
+			matchRecords[d] = new int[difficulties[d].matches.Count];
+			for (int m = 0; m < matchRecords[d].Length; m++) {
+				matchRecords[d][m] = LocalDB.getMatchStars(d, m);
+			}
+		}
 	}
 
 	public CarData GetCarData(int index) {
