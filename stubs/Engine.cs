@@ -306,8 +306,7 @@ namespace UnityEngine
         // Empties the scene, time, coroutines and saved prefs.
         public static void Clear()
         {
-            GameObject.all.ForEach(g => g.destroyed = true);
-            GameObject.all.Clear();
+            GameObject.all.ForEach(Object.Destroy);
             Object.DestroyPending();
             Coroutine.running.Clear();
             Physics.touching.Clear();
