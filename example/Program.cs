@@ -27,7 +27,7 @@ static class Program
 		Mesh mesh = track.skidmarks.GetComponent<MeshFilter>().mesh;
 		Console.WriteLine($"t={Time.time:F2} after the drift: {mesh.vertices.Length / 4} skidmark sections, {mesh.triangles.Length / 3} mesh triangles");
 		Run(5.5f);
-		// Round the loop: back to the start line for the second lap.
+		// Round the loop: the car is put back before the flag for its second crossing.
 		track.player.transform.position = new Vector3(0, track.player.transform.position.y, 45);
 		Run(1.5f);
 		ai.velocity = player.velocity = Vector3.zero;
