@@ -25,7 +25,7 @@ static class Program
 		Run(1);
 		track.player.transform.eulerAngles = Vector3.zero;
 		Mesh mesh = track.skidmarks.GetComponent<MeshFilter>().mesh;
-		Console.WriteLine($"t={Time.time:F2} after the drift: {mesh.vertices.Length / 4} skidmark sections, {mesh.triangles.Length / 3} mesh triangles");
+		Console.WriteLine($"t={Time.time:F2} after the drift: {mesh.vertices.Length / 4} joined skidmark sections, {mesh.triangles.Length / 3} mesh triangles");
 		Run(5.5f);
 		// Round the loop: the car is put back before the flag for its second crossing.
 		track.player.transform.position = new Vector3(0, track.player.transform.position.y, 45);
