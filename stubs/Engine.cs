@@ -53,7 +53,7 @@ namespace UnityEngine
         }
 
         public static Object FindObjectOfType(Type type) =>
-            GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+            GameObject.Active<Component>().FirstOrDefault(type.IsInstanceOfType);
     }
 
     public class GameObject : Object
@@ -72,6 +72,9 @@ namespace UnityEngine
             this.components.Add(transform);
             all.Add(this);
         }
+
+        // The components of type T on the scene's active objects.
+        internal static List<T> Active<T>() => all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) => activeSelf = value;
@@ -315,8 +318,7 @@ namespace UnityEngine
             Time.time = 0;
         }
 
-        static List<MonoBehaviour> Behaviours() =>
-            GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        static List<MonoBehaviour> Behaviours() => GameObject.Active<MonoBehaviour>();
 
         static void Broadcast(string message)
         {

@@ -63,8 +63,7 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static List<Collider> Colliders() =>
-            GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+        static List<Collider> Colliders() => GameObject.Active<Collider>().FindAll(c => c.enabled);
 
         // The nearest box in the mask that the ray enters within maxDistance; a ray starting inside a box misses it.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -96,15 +95,15 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
-            foreach (Rigidbody body in GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
-                body.Step(dt);
+            GameObject.Active<Rigidbody>().ForEach(body => body.Step(dt));
             List<Collider> colliders = Colliders();
+            List<Rigidbody> bodies = colliders.ConvertAll(c => c.GetComponentInParent<Rigidbody>());
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody bodyA = a.GetComponentInParent<Rigidbody>(), bodyB = b.GetComponentInParent<Rigidbody>();
+                    Rigidbody bodyA = bodies[i], bodyB = bodies[j];
                     if (bodyA == bodyB || !Overlap(a.box, b.box)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
