@@ -27,9 +27,9 @@ public class XWheelSkidmarks : MonoBehaviour {
 	void FixedUpdate() {
 		if (skidmarks) {
 			var hit = wheelSuspension.hitGround;
-			// Marks are laid only while the drift angle is above 2 and the speed is above 1. Any
-			// other step resets lastSkidmark, so the next mark starts a new strip.
-			if (vehicle.carAngleABS > 2) {
+			// Marks are laid only while the wheel touches the ground, the drift angle is above 2 and
+			// the speed is above 1. Any other step resets lastSkidmark, so the next mark starts a new strip.
+			if (vehicle.carAngleABS > 2 && wheelSuspension.isTouchGround) {
                 // Moved ahead by two physics steps of travel.
                 Vector3 pt = hit.point + 2.0f * vehicleRigid.velocity * Time.fixedDeltaTime;
                 if (vehicleRigid.velocity.magnitude > 1.0f) 

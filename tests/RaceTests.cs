@@ -110,6 +110,10 @@ public class RaceTests
 		Assert.Equal(30, track.player.carAngleABS, 3);
 		// Four wheels, 25 steps each, every section but a strip's first joined to the one before.
 		Assert.Equal(4 * 24 * 2, mesh.triangles.Length / 3);
+		// Still drifting, but lifted off the road: the wheels lay no marks.
+		track.player.transform.position += new Vector3(0, 3, 0);
+		EngineLoop.Run(0.2f);
+		Assert.Equal(4 * 24 * 2, mesh.triangles.Length / 3);
 	}
 
 	[Fact]
